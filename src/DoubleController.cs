@@ -23,7 +23,7 @@ public class DoubleController : Controller
             StartCoroutine(player.Rotate(1));
         }
 
-        if(currentState == States.Initial)
+        if(currentState == States.Idle)
         {
             tap.stopBlink();
             // Checking the other hint means the game starts on whichever side is tapped second,
@@ -44,7 +44,7 @@ public class DoubleController : Controller
             StartCoroutine(playerRight.Rotate(1));
         }
 
-        if (currentState == States.Initial)
+        if (currentState == States.Idle)
         {
             tapRight.stopBlink();
             if (!tap.masterBlink)

@@ -15,7 +15,7 @@ public class ReverseController : Controller
         }
 
         // The first tap only starts the game; later taps turn the shape.
-        if (currentState == States.Initial)
+        if (currentState == States.Idle)
         {
             tap.stopBlink();
             currentState = States.Running;

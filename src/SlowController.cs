@@ -13,7 +13,7 @@ public class SlowController : Controller
 
     public void startGame()
     {
-        if (currentState == States.Initial)
+        if (currentState == States.Idle)
         {
             // The running speed is saved here so slowMotionEnds and game over can restore it.
             playerVelocity = player.velocity;
@@ -79,7 +79,7 @@ public class SlowController : Controller
 
     void Update()
     {
-        if (currentState != States.Initial && currentState != States.Paused)
+        if (currentState != States.Idle && currentState != States.Paused)
         {
             // With the sound cleared, the constant spin plays no rotation sound.
             player.rotationSound = null;

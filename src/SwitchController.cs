@@ -25,7 +25,7 @@ public class SwitchController : Controller
         {
             StartCoroutine(player.Rotate(1));
         }
-        if (currentState == States.Initial)
+        if (currentState == States.Idle)
         {
             tap.stopBlink();
             currentState = States.Running;
