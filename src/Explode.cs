@@ -34,8 +34,7 @@ public class Explode : MonoBehaviour
 
     IEnumerator explode()
     {
-        // The bound is inclusive, so numberOfParticles + 1 particles spawn.
-        for (int k = 0; k <= numberOfParticles; k++)
+        for (int k = 0; k < numberOfParticles; k++)
         {
             GameObject particleGO = Instantiate(particle, transform.position, transform.rotation);
             particleGO.transform.parent = gameObject.transform;

@@ -9,6 +9,7 @@ public class SplashScreen : MonoBehaviour {
 	public float delay;
 	public Image updatePanel;
 	public string sceneToLoad;
+	public string link;
 
 	void Start () {
 		updatePanel.gameObject.SetActive(false);
@@ -45,6 +46,7 @@ public class SplashScreen : MonoBehaviour {
 		SceneManager.LoadScene(sceneToLoad);
 	}
 	public void openLink () {
+		Application.OpenURL(link);
 	}
 
 	public void cancel () {
