@@ -69,7 +69,10 @@ public static class Host
                 break;
             case "ad":
                 Advertisement.ready = words[1] != "none";
-                Advertisement.result = Advertisement.ready ? Enum.Parse<ShowResult>(words[1]) : ShowResult.Failed;
+                if (Advertisement.ready)
+                {
+                    Advertisement.result = Enum.Parse<ShowResult>(words[1]);
+                }
                 break;
             default:
                 Call(words[0], words.Length > 1 ? words[1] : null);
