@@ -7,11 +7,11 @@ public class AudioManager : MonoBehaviour {
 	void Start () {
 		source = GetComponent<AudioSource>();
 
-		// One music player is kept across scene loads. When a second AudioManager exists, the
-		// second one found is destroyed.
+		// One music player is kept across scene loads. When another AudioManager already exists,
+		// this new one is destroyed.
 		AudioManager [] instances =  FindObjectsOfType<AudioManager>();
 		if(instances.Length != 1){
-			Destroy(instances[1].gameObject);
+			Destroy(this.gameObject);
 		}
 
 		// A missing MUSIC key means music on. Any stored value other than "TRUE" mutes.

@@ -33,10 +33,9 @@ public class Box : MonoBehaviour
 
             while (transform.rotation.eulerAngles.z != targetRotation.eulerAngles.z)
             {
-                this.transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, this.velocity * Time.fixedDeltaTime);
-                // The duplicate steps from the player's already-updated rotation, so the two stay
-                // aligned.
-                this.duplicate.transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, this.velocity * Time.fixedDeltaTime);
+                this.transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, this.velocity * Time.deltaTime);
+                // The duplicate takes the same step from its own rotation, so the two stay aligned.
+                this.duplicate.transform.rotation = Quaternion.RotateTowards(this.duplicate.transform.rotation, targetRotation, this.velocity * Time.deltaTime);
 
                 yield return null;               
             }
@@ -75,8 +74,8 @@ public class Box : MonoBehaviour
                 if (currentZRotation.eulerAngles.z < this.ranges[i].x || currentZRotation.eulerAngles.z > this.ranges[i].y)
                 {
                     indexColor = i;
-                    continue;
                 }
+                continue;
             }
 
 

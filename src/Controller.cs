@@ -65,6 +65,8 @@ public class Controller : MonoBehaviour
 
     private bool adSeenOneTime = false;
 
+    private Color borderColor;
+
     private List<Vector2> collectableVelocities = new List<Vector2>();
 
     /// <summary>
@@ -90,9 +92,8 @@ public class Controller : MonoBehaviour
         this.incMoneyText = GameObject.Find("moneyInc").GetComponent<Text>();
         this.myAudioSource = this.GetComponent<AudioSource>();
 
-        // GetString returns an empty string, not null, for a missing key. So any value other than
-        // "TRUE" disables sound.
-        if (PlayerPrefs.GetString("SOUND") != null)
+        // A missing key enables sound; any stored value other than "TRUE" disables it.
+        if (PlayerPrefs.GetString("SOUND") != string.Empty)
         {
             if (PlayerPrefs.GetString("SOUND") == "TRUE")
             {
@@ -204,8 +205,10 @@ public class Controller : MonoBehaviour
         SpriteRenderer borderLeftRenderer = this.borderLeft.GetComponent<SpriteRenderer>();
         SpriteRenderer borderRightRenderer = this.borderRight.GetComponent<SpriteRenderer>();
         Color color = this.colors[Random.Range(0, this.colors.Length)];
+        // A later call takes over the borders, and this one stops.
+        this.borderColor = color;
 
-        while (borderLeftRenderer.color != color)
+        while (borderLeftRenderer.color != color && this.borderColor == color)
         {
             borderLeftRenderer.color = Color.Lerp(borderLeftRenderer.color, color, Time.deltaTime * 8);
             // The right border lerps from the left's colour, so both end on the same colour.

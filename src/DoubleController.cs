@@ -123,9 +123,10 @@ public class DoubleController : Controller
                 collectableRight.velocity = velocity;
                 //increase velocity slightly
                 velocity = velocity + obsSpeedFactor;
-                // The shape's turn speed rises 200 times as fast as the fall speed, so turning
+                // Each shape's turn speed rises 200 times as fast as the fall speed, so turning
                 // keeps up with the pieces.
                 player.velocity = player.velocity + (obsSpeedFactor * 200);
+                playerRight.velocity = playerRight.velocity + (obsSpeedFactor * 200);
             }
         }
     }
@@ -142,8 +143,7 @@ public class DoubleController : Controller
             currentState = States.Gameover;
             Collectable[] rCollectables = gameObject.GetComponentsInChildren<Collectable>();
 
-            // Starts at 1, so the first Collectable found under this object is kept.
-            for (int k = 1; k < rCollectables.Length; k++)
+            for (int k = 0; k < rCollectables.Length; k++)
             {
                 Destroy(rCollectables[k].gameObject);
             }

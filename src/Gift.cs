@@ -118,12 +118,12 @@ public class Gift : MonoBehaviour
         // Moves the coin until it passes the target's x, so the target must lie to its left.
         while (coinImage.transform.position.x >= targetPosition.x)
         {
-            coinImage.transform.position += direction * 700f * Time.fixedDeltaTime;
+            coinImage.transform.position += direction * 700f * Time.deltaTime;
             // The coin shrinks only while still larger than the target.
             if (coinImage.transform.localScale.x >= targetSize.x)
             {
 
-                coinImage.transform.localScale -= new Vector3(1, 1, 1) * growFactor * Time.fixedDeltaTime;
+                coinImage.transform.localScale -= new Vector3(1, 1, 1) * growFactor * Time.deltaTime;
             }
             yield return null;
         }

@@ -140,7 +140,7 @@ public class Shop : MonoBehaviour
                 {
                     break;
                 }
-                currentBox.transform.rotation = Quaternion.RotateTowards(currentBox.transform.rotation, targetRotation, currentBox.velocity * Time.fixedDeltaTime);
+                currentBox.transform.rotation = Quaternion.RotateTowards(currentBox.transform.rotation, targetRotation, currentBox.velocity * Time.deltaTime);
                 currentRotation = currentBox.transform.rotation;
                 yield return null;
             }
@@ -201,7 +201,7 @@ public class Shop : MonoBehaviour
         }
         while (playerHolder.position.x < nextHolderPosition)
         {
-            Vector3 diff = new Vector3(1, 0, 0) * 14f * Time.fixedDeltaTime;
+            Vector3 diff = new Vector3(1, 0, 0) * 14f * Time.deltaTime;
             // Snaps to the target so the holder never overshoots.
             if ((playerHolder.position + diff).x > nextHolderPosition)
             {
@@ -246,7 +246,7 @@ public class Shop : MonoBehaviour
 
         while (playerHolder.position.x > nextHolderPosition)
         {
-            Vector3 diff = new Vector3(-1, 0, 0) * 14f * Time.fixedDeltaTime;
+            Vector3 diff = new Vector3(-1, 0, 0) * 14f * Time.deltaTime;
             if ((playerHolder.position + diff).x < nextHolderPosition)
             {
                 playerHolder.position = new Vector3(nextHolderPosition, 0, 0);
@@ -348,6 +348,7 @@ public class Shop : MonoBehaviour
         // Each finished ad pays 10 coins.
         PlayerPrefs.SetInt("MONEY", PlayerPrefs.GetInt("MONEY") + 10);
         money.text = string.Empty + PlayerPrefs.GetInt("MONEY");
+        buyStatus();
     }
 
     public void openUrl(string url)

@@ -54,7 +54,7 @@ public class SlowController : Controller
             // release set it back to 5.
             if (zoomEnabled)
             {
-                Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, 4.80f, Time.fixedDeltaTime * 15);
+                Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, 4.80f, Time.deltaTime * 15);
             }
             else
             {
@@ -83,8 +83,8 @@ public class SlowController : Controller
         {
             // With the sound cleared, the constant spin plays no rotation sound.
             player.rotationSound = null;
-            player.transform.Rotate(new Vector3(0, 0, player.velocity * Time.fixedDeltaTime));
-            player.duplicate.transform.Rotate(new Vector3(0, 0, player.velocity * Time.fixedDeltaTime));
+            player.transform.Rotate(new Vector3(0, 0, player.velocity * Time.deltaTime));
+            player.duplicate.transform.Rotate(new Vector3(0, 0, player.velocity * Time.deltaTime));
         }
 
         // Resets the speed and camera every frame after game over, so a slow motion still held at

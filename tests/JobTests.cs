@@ -149,6 +149,7 @@ public class JobTests : Play
         Engine.Play(7.5f);
         Assert.Equal("02", Text("score"));
         Host.Run("ClassicController.Rotate");
+        Assert.Equal(20, Shapes()[0].getZRotation(), 1);
         Engine.Play(2);
         Assert.Equal(90, Shapes()[0].getZRotation());
         Assert.Equal("03", Text("score"));
@@ -216,6 +217,12 @@ public class JobTests : Play
         Assert.Equal(RigidbodyType2D.Dynamic, item.bodyType);
         Assert.True(item.velocity.y <= speed);
         Assert.True(item.transform.position.y < y);
+        Random.InitState(4);
+        controller.spawnTime = 1;
+        Engine.Play(3);
+        Host.Run("Controller.pause");
+        Engine.Play(2);
+        Assert.Contains(Scenes.colors, c => c == controller.borderLeft.GetComponent<SpriteRenderer>().color);
     }
 
     [Fact]
@@ -276,6 +283,7 @@ public class JobTests : Play
         Engine.Play(2.2f);
         Assert.Equal(new[] { 0f, 90f }, shapes.Select(s => s.getZRotation()));
         Assert.Equal(new[] { -1.5f, 1.5f }, Items().Select(i => i.transform.position.x).OrderBy(x => x));
+        Assert.Equal(600.2f, shapes[1].velocity, 3);
         Engine.Play(3.5f);
         Assert.Equal("01", Text("score"));
         Assert.Equal(States.Gameover, controller.getGameState());
@@ -302,7 +310,7 @@ public class JobTests : Play
         Assert.Null(GameObject.Find("tap"));
         float z = shape.getZRotation();
         Engine.Frame();
-        Assert.Equal((z + 12) % 360, shape.getZRotation(), 3);
+        Assert.Equal((z + 10) % 360, shape.getZRotation(), 3);
         Host.Run("SlowController.slowMotionStart");
         Assert.Equal(300, shape.velocity);
         Engine.Play(0.5f);
