@@ -61,7 +61,7 @@ public class Collectable : MonoBehaviour
                 // money stays 0 unless the spawner called setMoney; only then are coins added.
                 if(this.money != 0){
                     this.gameController.incMoney(this.money);
-                    ParticleSystem coin = Instantiate(this.coinParticle, this.transform.position, Quaternion.identity) as ParticleSystem;
+                    ParticleSystem coin = Instantiate(this.coinParticle, this.transform.position, Quaternion.identity);
                     coin.transform.parent = this.gameController.transform;
                     col.gameObject.GetComponent<AudioSource>().PlayOneShot(this.coinSound);
                 }
@@ -70,8 +70,7 @@ public class Collectable : MonoBehaviour
             }
             else
             {
-                GameObject GO = Instantiate(explodeParticle, this.transform.position, Quaternion.identity) as GameObject;
-                Explode explode = GO.gameObject.GetComponent<Explode>();
+                Instantiate(explodeParticle, this.transform.position, Quaternion.identity);
                 GameObject flash = GameObject.Find("flash");
                 Flash flashController = flash.GetComponent<Flash>();
 
@@ -93,9 +92,9 @@ public class Collectable : MonoBehaviour
     public void setColor(Color color)
     {
         GetComponent<SpriteRenderer>().color = color;
-        this.trail.GetComponent<ParticleSystem>().startColor = color;
+        this.trail.startColor = color;
         color.a = 0.5f;
-        this.glow.GetComponent<SpriteRenderer>().color = color;
+        this.glow.color = color;
     }
 
 

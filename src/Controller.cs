@@ -137,7 +137,7 @@ public class Controller : MonoBehaviour
         this.player = Instantiate(players.gameObject, this.playerPosition, Quaternion.identity).GetComponent<Box>();
         // A copy without Box, AudioSource or collider, used only for the catch animation. It is
         // untagged so Collectable never treats it as "Player".
-        GameObject playerDuplicate = Instantiate(players.gameObject, this.playerPosition, Quaternion.identity) as GameObject;
+        GameObject playerDuplicate = Instantiate(players.gameObject, this.playerPosition, Quaternion.identity);
         playerDuplicate.name = "playerDuplicate";
         playerDuplicate.tag = "Untagged";
         Destroy(playerDuplicate.GetComponent<Box>());
@@ -174,7 +174,7 @@ public class Controller : MonoBehaviour
                 i++;
                 Collectable toSpawn = this.collectables[Random.Range(0, this.collectables.Length)];
                 Color color = this.colors[Random.Range(0, this.colors.Length)];
-                Collectable col = Instantiate(toSpawn, this.spawnPoint.position, this.spawnPoint.rotation) as Collectable;
+                Collectable col = Instantiate(toSpawn, this.spawnPoint.position, this.spawnPoint.rotation);
                 col.transform.parent = this.gameObject.transform;
                 col.setColor(color);
             
@@ -333,7 +333,7 @@ public class Controller : MonoBehaviour
         // With more than two items, the third in hierarchy order is removed. Destroy is deferred
         // to the end of the frame, so the body list below still includes it and stays aligned with
         // the saved velocities.
-        float spawnedObjects = this.gameObject.GetComponentsInChildren<Collectable>().Length;
+        int spawnedObjects = this.gameObject.GetComponentsInChildren<Collectable>().Length;
 
         if (spawnedObjects > 2)
         {
@@ -536,7 +536,7 @@ public class Controller : MonoBehaviour
         Text txtHighScore = Find.findInsideGameObject(container, "HighScoreText").GetComponent<Text>();
         txtHighScore.text = "" + highScore;
 
-        Text mon = Find.findInsideGameObject(this.gameOverMenu.gameObject, "money").GetComponent<Text>();
+        Text mon = Find.findInsideGameObject(this.gameOverMenu, "money").GetComponent<Text>();
         mon.text = "" + PlayerPrefs.GetInt("MONEY");
     }
 
