@@ -132,12 +132,12 @@ public class Controller : MonoBehaviour
     protected void InstantiatePlayer()
     {
         // Current_Player reads as 0 when it is unset.
-        Box players = this.GetComponent<PlayerManager>().getPlayer(PlayerPrefs.GetInt("Current_Player"));
+        Box playerPrefab = this.GetComponent<PlayerManager>().getPlayer(PlayerPrefs.GetInt("Current_Player"));
 
-        this.player = Instantiate(players.gameObject, this.playerPosition, Quaternion.identity).GetComponent<Box>();
+        this.player = Instantiate(playerPrefab.gameObject, this.playerPosition, Quaternion.identity).GetComponent<Box>();
         // A copy without Box, AudioSource or collider, used only for the catch animation. It is
         // untagged so Collectable never treats it as "Player".
-        GameObject playerDuplicate = Instantiate(players.gameObject, this.playerPosition, Quaternion.identity);
+        GameObject playerDuplicate = Instantiate(playerPrefab.gameObject, this.playerPosition, Quaternion.identity);
         playerDuplicate.name = "playerDuplicate";
         playerDuplicate.tag = "Untagged";
         Destroy(playerDuplicate.GetComponent<Box>());
@@ -521,12 +521,12 @@ public class Controller : MonoBehaviour
         // The high score is kept per game mode under "HIGHSCORE_" + GameMode. The star shows only
         // when it is beaten.
         int highScore = PlayerPrefs.GetInt("HIGHSCORE_" + PlayerPrefs.GetString("GameMode"));
-        int CS = 0;
-        int.TryParse(this.score.text, out CS);
+        int scoreValue = 0;
+        int.TryParse(this.score.text, out scoreValue);
 
-        if (CS > highScore )
+        if (scoreValue > highScore )
         {
-            highScore = CS;
+            highScore = scoreValue;
             PlayerPrefs.SetInt("HIGHSCORE_" + PlayerPrefs.GetString("GameMode"), highScore);
             star.SetActive(true);
 

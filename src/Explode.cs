@@ -43,8 +43,8 @@ public class Explode : MonoBehaviour
             particleGO.GetComponent<TrailRenderer>().startColor = randomColor;
 
             // Random value from size.x to size.y; for example 0.5 with size (0.2, 0.6) gives 0.4.
-            float particelSize = Random.value * (size.y - size.x) + size.x;
-            particleGO.transform.localScale = new Vector2(particelSize, particelSize);
+            float particleSize = Random.value * (size.y - size.x) + size.x;
+            particleGO.transform.localScale = new Vector2(particleSize, particleSize);
             Rigidbody2D rigidbody = particleGO.GetComponent<Rigidbody2D>();
             rigidbody.AddForce(new Vector2(Random.value * (forceX.y - forceX.x) + forceX.x, Random.value * (forceY.y - forceY.x) + forceY.x));
             yield return new WaitForSeconds(delay);
