@@ -9,11 +9,6 @@ using UnityEngine.Advertisements;
 /// </summary>
 public class Advert : MonoBehaviour {
 
-   public Advert()
-	{
-
-      }
-  
     public bool  isReady(){     
 		if(Advertisement.IsReady()){
 			return true;

@@ -219,11 +219,11 @@ public class Shop : MonoBehaviour
         // is reset.
         if (currentBoxIndex != playerManager.numberOfPlayers() - 1)
         {
-            playerManager.getPlayer(currentBoxIndex + 1).transform.localRotation = Quaternion.Euler(0, 0, 0);
+            playerManager.getPlayer(currentBoxIndex + 1).transform.localRotation = Quaternion.identity;
         }
         else
         {
-            playerManager.getPlayer(currentBoxIndex).transform.localRotation = Quaternion.Euler(0, 0, 0);
+            playerManager.getPlayer(currentBoxIndex).transform.localRotation = Quaternion.identity;
         }
         PlayerPrefs.SetInt("Current_Player", currentBoxIndex);
         slideEnabled = true;
@@ -263,7 +263,7 @@ public class Shop : MonoBehaviour
         if (currentBoxIndex != playerManager.numberOfPlayers())
         {
             currentBox = playerManager.getPlayer(currentBoxIndex);
-            playerManager.getPlayer(currentBoxIndex - 1).transform.localRotation = Quaternion.Euler(0, 0, 0);
+            playerManager.getPlayer(currentBoxIndex - 1).transform.localRotation = Quaternion.identity;
             PlayerPrefs.SetInt("Current_Player", currentBoxIndex);
         }
 
