@@ -89,7 +89,6 @@ namespace UnityEngine
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => this.activeSelf && (this.transform.parent == null || this.transform.parent.gameObject.activeInHierarchy);
         public Transform transform => (Transform)this.components[0];
-        public GameObject gameObject => this;
 
         /// <summary>
         /// Deactivating stops the coroutines of the scripts that it hides.
